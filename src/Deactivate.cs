@@ -4,11 +4,15 @@ using System.Collections;
 public class Deactivate : MonoBehaviour {
 	private GameObject Purchase;
 	private GameObject[] Buttons_Hide;
+	private GameObject Price;
+	private GameObject PriceImage;
 
 	// Use this for initialization
 	void Start () {
 		Purchase = GameObject.Find("Purchase");
 		Buttons_Hide = GameObject.FindGameObjectsWithTag("Hide");
+		Price = GameObject.Find("Price");
+		PriceImage = GameObject.Find("PriceImage");
 	}
 	public void DeactivateCaller (string name){
 		StartCoroutine(DeactivateFun (name));
@@ -25,11 +29,11 @@ public class Deactivate : MonoBehaviour {
 
 		// Price and its image stay visible unless the given key holds "Win".
 		if (PlayerPrefs.GetString(name) == "Win") {
-			GameObject.Find("Price").SetActive(false);
-			GameObject.Find ("PriceImage").SetActive(false);
+			Price.SetActive(false);
+			PriceImage.SetActive(false);
 		}else{
-			GameObject.Find("Price").SetActive(true);
-			GameObject.Find ("PriceImage").SetActive(true);
+			Price.SetActive(true);
+			PriceImage.SetActive(true);
 		}
 	
 	}

@@ -18,7 +18,7 @@ public class SoundtrackControl : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
     {
-
+		PlayRandomTrack();
     }
 	
 	void PlayRandomTrack()

@@ -91,9 +91,15 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.grey;
 	}
 
+	/// <summary>Screen text, drawn by printing it when it changes.</summary>
 	public class GUIText : Behaviour
 	{
-		public string text { get; set; } = string.Empty;
+		string text_ = string.Empty;
+		public string text
+		{
+			get { return text_; }
+			set { if (value != text_) EngineHost.print(name + ": " + value); text_ = value; }
+		}
 	}
 
 	public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3, Nothing = 4 }
