@@ -221,13 +221,13 @@ public static class Scenes
 		ai.RearRightWheel = wheels[3];
 		ai.centerOfMass = Obj("CenterOfMass", 0, -0.3f, 0, car).transform;
 		ai.GearRatio = new[] { 8f, 5f, 3.5f, 2.5f, 1.8f };
-		ai.maxEngineTorque = 1000;
+		ai.maxEngineTorque = 3000;
 		ai.downForceFactor = 1;
 		ai.speedFactor = 100;
 		ai.distanceToPassWaypoint = 5;
 		ai.crashSound = Sound(Obj("Crash", 0, 0, 0, car), "crash", 1);
 		ai.aiCarTrack = track;
-		car.AddComponent<SimpleVelocityLimiter>().maxVelocity = 3;
+		car.AddComponent<SimpleVelocityLimiter>().maxVelocity = 10;
 		car.GetComponent<SimpleVelocityLimiter>().enabled = false;
 		return ai;
 	}
@@ -334,7 +334,7 @@ public static class Scenes
 		zone.isTrigger = true;
 		zone.gameObject.AddComponent<BrakeZone>().brakingPower = 20;
 		AICarObj("AICar1", "AI", -5, 10, 0, car);
-		AICar waiting = AICarObj("AICar2", "AIafterCheckpoint", 300, 14, 4, car);
+		AICar waiting = AICarObj("AICar2", "AIafterCheckpoint", 290, 14, 4, car);
 		waiting.enabled = false;
 		waiting.audio.enabled = false;
 		BoxCollider activation = Obj("ActivationTrigger", 7, 0, 0, waiting.gameObject).AddComponent<BoxCollider>();
