@@ -170,10 +170,9 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; } = 1f / 60;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeScale { get; set; } = 1;
 	}
 
-	public enum RuntimePlatform { OSXEditor, WindowsEditor, Android, IPhonePlayer }
+	public enum RuntimePlatform { OSXEditor, Android }
 
 	public static class Application
 	{

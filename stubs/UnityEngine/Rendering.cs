@@ -5,20 +5,15 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Texture : Object
-	{
-		public int width { get; protected set; }
-		public int height { get; protected set; }
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; }
@@ -36,7 +31,7 @@ namespace UnityEngine
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture.name };
+			return new Sprite { rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture.name };
 		}
 	}
 
@@ -86,9 +81,7 @@ namespace UnityEngine
 
 	public class GUITexture : Behaviour
 	{
-		public Texture texture { get; set; }
 		public Rect pixelInset { get; set; }
-		public Color color { get; set; } = Color.grey;
 	}
 
 	/// <summary>Screen text, drawn by printing it when it changes.</summary>
@@ -107,7 +100,6 @@ namespace UnityEngine
 	/// <summary>An orthographic camera looking along its forward; the screen is Screen.width x Screen.height.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public int cullingMask { get; set; } = -1;
@@ -145,13 +137,10 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; private set; }
-		public int samples { get; private set; }
-		public int frequency { get; private set; }
-		public int channels { get; private set; }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
+			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
 		}
 	}
 

@@ -1,13 +1,10 @@
 // Stand-in for the game engine: the transform hierarchy with real quaternion maths. Not the engine itself.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform parent_;
 		internal List<Transform> children = new List<Transform>();
@@ -17,9 +14,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return parent_; } set { SetParent(value, true); } }
 		public Transform root { get { return parent_ == null ? this : parent_.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
 		{
@@ -53,21 +47,14 @@ namespace UnityEngine
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 point) { return position + rotation * Vector3.Scale(lossyScale, point); }
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 		public Vector3 InverseTransformPoint(Vector3 point)
 		{
 			Vector3 local = Quaternion.Inverse(rotation) * (point - position);
 			Vector3 s = lossyScale;
 			return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
 		}
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? rotation * translation : translation;
-		}
-		public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
+		public void Translate(float x, float y, float z) { position += rotation * new Vector3(x, y, z); }
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
