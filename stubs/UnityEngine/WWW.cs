@@ -73,6 +73,8 @@ namespace UnityEngine
 		{
 			if (isDone) { live.Remove(this); return; }
 			if (task != null) {
+				// Frames here run faster than real time: give the download up to 50 ms of it a frame.
+				((IAsyncResult)task).AsyncWaitHandle.WaitOne(50);
 				progress = Volatile.Read(ref taskProgress);
 				if (!task.IsCompleted) return;
 				if (task.IsCompletedSuccessfully) Finish(task.Result, null);
