@@ -129,8 +129,8 @@ namespace UnityEngine
 			quitRequested = false;
 			prefsFile = null;
 			PlayerPrefs.DeleteAll();
-			Input.EndFrame();
 			Input.ReleaseTouch();
+			Input.EndFrame();
 			Physics.contacts.Clear();
 		}
 

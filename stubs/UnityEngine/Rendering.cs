@@ -65,7 +65,7 @@ namespace UnityEngine
 			get
 			{
 				TextMesh tm = GetComponent<TextMesh>();
-				float h = tm == null ? 0 : 0.1f * (tm.fontSize == 0 ? 13 : tm.fontSize) * tm.characterSize;
+				float h = tm == null ? 0 : 0.1f * (tm.fontSize == 0 ? 13 : tm.fontSize);
 				return new Bounds(transform.position, new Vector3(tm == null ? 0 : h * 0.6f * tm.text.Length, h, 0));
 			}
 		}
@@ -75,7 +75,6 @@ namespace UnityEngine
 	{
 		public string text { get; set; } = string.Empty;
 		public int fontSize { get; set; }
-		public float characterSize { get; set; } = 1;
 		public Color color { get; set; } = Color.white;
 	}
 

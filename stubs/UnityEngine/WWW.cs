@@ -25,7 +25,6 @@ namespace UnityEngine
 		public bool isDone { get; private set; }
 		public float progress { get; private set; }
 		public string error { get; private set; }
-		public byte[] bytes => error == null ? data : null;
 		public AssetBundle assetBundle {
 			get {
 				if (bundle == null && isDone && error == null) bundle = new AssetBundle(FileName(url), data);
@@ -127,9 +126,6 @@ namespace UnityEngine
 	{
 		public Object mainAsset { get; private set; }
 		public byte[] bytes { get; private set; }
-		internal bool unloaded { get; private set; }
-
-		public AssetBundle() { }
 
 		internal AssetBundle(string fileName, byte[] bytes)
 		{
@@ -142,7 +138,6 @@ namespace UnityEngine
 
 		public void Unload(bool unloadAllLoadedObjects)
 		{
-			unloaded = true;
 			bytes = null;
 			if (unloadAllLoadedObjects) mainAsset = null;
 		}
