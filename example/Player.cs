@@ -60,26 +60,39 @@ public static class Player
 		EngineHost.print("no camera sees " + name);
 	}
 
-	/// <summary>The scene, each object shown with its text, sprite or inset, and the clips heard.</summary>
+	/// <summary>The scene, each object shown with its text, sprite or inset, each body where it is and faces, and the clips heard.</summary>
 	public static void Show()
 	{
 		EngineHost.print("scene " + Application.loadedLevelName);
 		foreach (GameObject go in EngineHost.Objects)
 		{
-			Renderer renderer = go.renderer;
-			GUIText guiText = go.guiText;
-			GUITexture guiTexture = go.guiTexture;
-			Text text = go.GetComponent<Text>();
-			if (text != null && text.enabled) EngineHost.print("  " + go.name + ": " + text.text);
-			else if (guiText != null && guiText.enabled) EngineHost.print("  " + go.name + ": " + guiText.text);
-			else if (guiTexture != null && guiTexture.enabled) EngineHost.print("  " + go.name + ": inset " + guiTexture.pixelInset.width);
-			else if (renderer == null || !renderer.enabled) continue;
-			else if (go.GetComponent<TextMesh>() != null) EngineHost.print("  " + go.name + ": " + go.GetComponent<TextMesh>().text);
-			else if (renderer is SpriteRenderer && ((SpriteRenderer)renderer).sprite != null) EngineHost.print("  " + go.name + ": sprite " + ((SpriteRenderer)renderer).sprite.name);
-			else EngineHost.print("  " + go.name);
+			string seen = Seen(go);
+			if (go.rigidbody != null)
+			{
+				Vector3 at = go.transform.position;
+				seen = (string.IsNullOrEmpty(seen) ? "" : seen + " ") + string.Format(CultureInfo.InvariantCulture,
+					"at ({0:F1}, {1:F1}, {2:F1}) heading {3}", at.x, at.y, at.z, Mathf.RoundToInt(go.transform.eulerAngles.y) % 360);
+			}
+			if (seen != null) EngineHost.print("  " + go.name + (seen == "" ? "" : ": " + seen));
 		}
 		var heard = EngineHost.Objects.SelectMany(go => go.GetComponents<AudioSource>())
 			.Where(s => s.enabled && !s.mute && s.volume > 0).SelectMany(s => s.Sounding()).Select(c => c.name);
 		EngineHost.print("  playing: " + string.Join(", ", heard));
+	}
+
+	/// <summary>What is shown of the object: its text, sprite or inset, "" for a plain renderer, null if nothing.</summary>
+	static string Seen(GameObject go)
+	{
+		Renderer renderer = go.renderer;
+		GUIText guiText = go.guiText;
+		GUITexture guiTexture = go.guiTexture;
+		Text text = go.GetComponent<Text>();
+		if (text != null && text.enabled) return text.text;
+		if (guiText != null && guiText.enabled) return guiText.text;
+		if (guiTexture != null && guiTexture.enabled) return "inset " + guiTexture.pixelInset.width;
+		if (renderer == null || !renderer.enabled) return null;
+		if (go.GetComponent<TextMesh>() != null) return go.GetComponent<TextMesh>().text;
+		if (renderer is SpriteRenderer && ((SpriteRenderer)renderer).sprite != null) return "sprite " + ((SpriteRenderer)renderer).sprite.name;
+		return "";
 	}
 }

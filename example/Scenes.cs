@@ -235,9 +235,12 @@ public static class Scenes
 	/// <summary>
 	/// A track: the road runs along +x at z 0 through checkpoints 1..5, pickups and obstacles; the AI
 	/// lane runs beside it at z 10 along its waypoints. The HUD lies in front of the second camera.
+	/// Track6 has a 1-second tank (the empty-tank ending), Track7 sixteen obstacles from the start
+	/// (the damage-16 ending).
 	/// </summary>
 	static void Track()
 	{
+		string level = Application.loadedLevelName;
 		Cam("Main Camera", 250, 0, 60, true);
 		Cam("GUIControl3DText", 0, 1000, 5, false);
 		Obj("Ground", 500, -0.5f).AddComponent<BoxCollider>().size = new Vector3(1400, 1, 200);
@@ -279,7 +282,7 @@ public static class Scenes
 		FuelIndicator fuel = SpriteObj("FuelIndicator", -6, -3, hudRoot).AddComponent<FuelIndicator>();
 		fuel.pathTofuelImageFolder = "fuel";
 		fuel.fuelImageCount = 20;
-		fuel.remainingFuelForSeconds = 20;
+		fuel.remainingFuelForSeconds = level == "Track6" ? 1 : 20;
 		fuel.Indicator = indicator;
 		SpriteObj("CarDamage", 6, -3, hudRoot).AddComponent<CarDamage>();
 		SpriteObj("Pause", 7, 4, hudRoot).AddComponent<BoxCollider>();
@@ -319,7 +322,14 @@ public static class Scenes
 			box.isTrigger = true;
 			item.AddComponent<PickUpItem>().pickUp = pickups[i];
 		}
-		foreach (float x in new[] { 375f, 475f })
+		float[] obstacles = { 375, 475 };
+		if (level == "Track7")
+		{
+			obstacles = new float[16];
+			for (int i = 0; i < 16; i++)
+				obstacles[i] = 20 + 12 * i;
+		}
+		foreach (float x in obstacles)
 		{
 			GameObject obstacle = SpriteObj("Obstacle", x, 0.6f);
 			obstacle.AddComponent<Rigidbody>();

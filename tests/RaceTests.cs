@@ -85,7 +85,7 @@ public class RaceTests
 		var play = new Play("Track1");
 		play.Wait(6.5f);
 		Transform car = RaceKit.Car();
-		Assert.Equal(90f, car.eulerAngles.y, 1);
+		Assert.EndsWith("heading 90", RaceKit.Shown(play.Do("show"), "Car_RapidUnity"));
 		play.Do("hold controlButtonLeft 0.5");
 		Assert.True(car.forward.z > 0.1f && car.eulerAngles.y < 85, "left: " + car.forward);
 		float heading = car.eulerAngles.y;
@@ -173,17 +173,17 @@ public class RaceTests
 	public void FuelDrainsStepsDownAndAnEmptyTankLoses()
 	{
 		var play = new Play("Track1");
-		Transform car = RaceKit.Car();
 		FuelIndicator fuel = Play.Find<FuelIndicator>("FuelIndicator");
 		Assert.Equal("sprite fuel-20", RaceKit.Shown(play.Do("wait 6.5", "show"), "FuelIndicator"));
 		play.Until(() => RaceKit.Shown(play.Do("show"), "FuelIndicator") == "sprite fuel-19", 5, "fuel-19");
 		Assert.InRange(fuel.remainingFuelForSeconds, 19f, 19.5f);
-		play.Until(() => car.position.x > 165, 10, "past the fuel pickup");
-		fuel.remainingFuelForSeconds = 1;
-		Assert.Equal("sprite fuel-01", RaceKit.Shown(play.Do("wait 1.2", "show"), "FuelIndicator"));
+
+		play = new Play("Track6");                                        // a 1-second tank runs dry before the fuel pickup
 		GameControl game = RaceKit.One<GameControl>();
-		play.Until(() => game.gameStatus == GameControl.GameStatus.over, 4, "out of fuel");
+		play.Until(() => game.gameStatus == GameControl.GameStatus.over, 12, "out of fuel");
+		Assert.True(RaceKit.Car().position.x < 150, "before the fuel pickup: " + RaceKit.Car().position);
 		Assert.Equal("sprite nofuel", RaceKit.Shown(play.Do("show"), "Indicator"));
+		play.Until(() => RaceKit.Shown(play.Do("show"), "LooseAnimation") != null, 5, "loose animation");
 		play.Until(() => GameObject.Find("EndScreen 1") != null, 5, "end screen");
 	}
 
@@ -208,9 +208,10 @@ public class RaceTests
 		Assert.False(first.renderer.enabled);
 		Assert.False(first.collider.enabled);
 
-		CarDamage.Damage_Count = 15;
+		play = new Play("Track7");                                        // sixteen obstacles: the fifteenth hit ends the race
 		GameControl game = RaceKit.One<GameControl>();
-		play.Until(() => game.gameStatus == GameControl.GameStatus.over, 8, "second obstacle");
+		play.Until(() => game.gameStatus == GameControl.GameStatus.over, 30, "fifteenth hit");
+		Assert.Equal(15, UnityEngine.Object.FindObjectsOfType<Obstacles>().Count(o => !o.IsAlive));
 		string show = play.Do("show");
 		Assert.Equal("sprite carhealth-16", RaceKit.Shown(show, "CarDamage"));
 		Assert.Equal("sprite cardamage", RaceKit.Shown(show, "Indicator"));
