@@ -68,31 +68,29 @@ public static class Player
 		{
 			string seen = Seen(go);
 			if (go.rigidbody != null)
-			{
-				Vector3 at = go.transform.position;
-				seen = (string.IsNullOrEmpty(seen) ? "" : seen + " ") + string.Format(CultureInfo.InvariantCulture,
-					"at ({0:F1}, {1:F1}, {2:F1}) heading {3}", at.x, at.y, at.z, Mathf.RoundToInt(go.transform.eulerAngles.y) % 360);
-			}
-			if (seen != null) EngineHost.print("  " + go.name + (seen == "" ? "" : ": " + seen));
+				seen = (string.IsNullOrEmpty(seen) ? ": " : seen + " ") + "at " + go.transform.position
+					+ " heading " + Mathf.RoundToInt(go.transform.eulerAngles.y) % 360;
+			if (seen != null) EngineHost.print("  " + go.name + seen);
 		}
 		var heard = EngineHost.Objects.SelectMany(go => go.GetComponents<AudioSource>())
 			.Where(s => s.enabled && !s.mute && s.volume > 0).SelectMany(s => s.Sounding()).Select(c => c.name);
 		EngineHost.print("  playing: " + string.Join(", ", heard));
 	}
 
-	/// <summary>What is shown of the object: its text, sprite or inset, "" for a plain renderer, null if nothing.</summary>
+	/// <summary>What is shown of the object: ": " and its text, sprite or inset, "" for a plain renderer, null if nothing.</summary>
 	static string Seen(GameObject go)
 	{
 		Renderer renderer = go.renderer;
 		GUIText guiText = go.guiText;
 		GUITexture guiTexture = go.guiTexture;
 		Text text = go.GetComponent<Text>();
-		if (text != null && text.enabled) return text.text;
-		if (guiText != null && guiText.enabled) return guiText.text;
-		if (guiTexture != null && guiTexture.enabled) return "inset " + guiTexture.pixelInset.width;
+		TextMesh textMesh = go.GetComponent<TextMesh>();
+		if (text != null && text.enabled) return ": " + text.text;
+		if (guiText != null && guiText.enabled) return ": " + guiText.text;
+		if (guiTexture != null && guiTexture.enabled) return ": inset " + guiTexture.pixelInset.width;
 		if (renderer == null || !renderer.enabled) return null;
-		if (go.GetComponent<TextMesh>() != null) return go.GetComponent<TextMesh>().text;
-		if (renderer is SpriteRenderer && ((SpriteRenderer)renderer).sprite != null) return "sprite " + ((SpriteRenderer)renderer).sprite.name;
+		if (textMesh != null) return ": " + textMesh.text;
+		if (renderer is SpriteRenderer && ((SpriteRenderer)renderer).sprite != null) return ": sprite " + ((SpriteRenderer)renderer).sprite.name;
 		return "";
 	}
 }

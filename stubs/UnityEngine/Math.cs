@@ -49,7 +49,7 @@ namespace UnityEngine
 			new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture,
-			"({0:F2}, {1:F2}, {2:F2})", x, y, z);
+			"({0:F1}, {1:F1}, {2:F1})", x, y, z);
 	}
 
 	public struct Vector2
