@@ -299,6 +299,7 @@ public static class Scenes
 		SpriteObj("EndScreen 1", 0, 0, endscreen, 800, 480);
 		Button("btn_home", -2, -3, endscreen).AddComponent<EndscreenButton>().buttonType = EndscreenButton.ButtonType.home;
 		Button("btn_retry", 2, -3, endscreen).AddComponent<EndscreenButton>().buttonType = EndscreenButton.ButtonType.retry;
+		Button("btn_forward", 5.5f, -3, endscreen).AddComponent<EndscreenButton>().buttonType = EndscreenButton.ButtonType.forward;
 		Text("guiWinloose", 0, 3, "Race over", endscreen);
 		GameObject scoreText = Text("score_textbox", 0, 0, "", endscreen);
 		SpriteObj("LoadingMarkEnd", 0, -1.5f, endscreen);
@@ -310,7 +311,7 @@ public static class Scenes
 			BoxCollider box = cp.AddComponent<BoxCollider>();
 			box.size = new Vector3(2, 6, 12);
 			box.isTrigger = true;
-			cp.AddComponent<Checkpoint>().timeToNextCheckpoint = 8;
+			cp.AddComponent<Checkpoint>().timeToNextCheckpoint = i == 5 ? 10 : 8;
 		}
 		var pickups = new[] { PickUpItem.PickUp.Coin25, PickUpItem.PickUp.Coin50, PickUpItem.PickUp.Fuel, PickUpItem.PickUp.Coin70,
 			PickUpItem.PickUp.Time, PickUpItem.PickUp.Coin100, PickUpItem.PickUp.Coin200, PickUpItem.PickUp.Coin300 };

@@ -167,7 +167,7 @@ public class AICar : MonoBehaviour
             gear = 5;
 
         // This pitch runs every frame and replaces the one set in FixedUpdate; it is capped at 6.
-        float pitch = Mathf.Abs((FrontLeftWheel.rpm + FrontLeftWheel.rpm) / 2 / (70 * gear)) + 1;
+        float pitch = Mathf.Abs((FrontLeftWheel.rpm + FrontRightWheel.rpm) / 2 / (70 * gear)) + 1;
         if (pitch > 6)
             pitch = 6;
 
@@ -244,8 +244,8 @@ public class AICar : MonoBehaviour
 
         yield return new WaitForSeconds(1.5f);
         // Moving less than a quarter of the pass distance in 1.5 seconds counts as stuck or
-        // flipped.
-        if ( Vector3.Distance(transform.position, lastPosition) < distanceToPassWaypoint / 4)
+        // flipped, unless StopCar has stopped the car since.
+        if (carCanDrive && Vector3.Distance(transform.position, lastPosition) < distanceToPassWaypoint / 4)
         {
             SetBack();
         }

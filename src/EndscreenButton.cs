@@ -34,9 +34,6 @@ public class EndscreenButton : MonoBehaviour {
 		if(LoadingMark){
 			LoadingMark.SetActive(false);
 		}
-		if (buttonType == ButtonType.forward){
-			this.gameObject.SetActive (false);
-		}
 
 	}
 

@@ -80,7 +80,7 @@ public class GUIControl : MonoBehaviour {
 		// 1.6 the corners lie 8 units left or right and 5 up or down from the camera.
 		float gameCameraWidth = Camera.allCameras[1].aspect * gameCameraHeight;
 		Vector3 topLeftScreenPosition = new Vector3(-gameCameraWidth, gameCameraHeight, 0.0f) + Camera.allCameras[1].transform.position;
-		Vector3 topRightScreenPosition = new Vector3(-gameCameraWidth, gameCameraHeight, 0.0f) + Camera.allCameras[1].transform.position;
+		Vector3 topRightScreenPosition = new Vector3(gameCameraWidth, gameCameraHeight, 0.0f) + Camera.allCameras[1].transform.position;
 		Vector3 bottomRightScreenPosition = new Vector3(gameCameraWidth, -gameCameraHeight, 0.0f) + Camera.allCameras[1].transform.position;
 		Vector3 bottomLeftScreenPosition = new Vector3(-gameCameraWidth, -gameCameraHeight, 0.0f) + Camera.allCameras[1].transform.position;
 
@@ -137,10 +137,9 @@ public class GUIControl : MonoBehaviour {
 
 
 	/// <summary>
-	/// Activates or hides the object first, then writes the text. In TextMesh mode every call also
-	/// replaces the countdown sprite with the Resources sprite named by the text, so the text must
-	/// match a sprite asset name or the sprite becomes null. The color argument is not applied
-	/// here.
+	/// Activates or hides the object first, then writes the text in the given color. In TextMesh
+	/// mode a countdown text also replaces the countdown sprite with the Resources sprite named by
+	/// the text, so that text must match a sprite asset name or the sprite becomes null.
 	/// </summary>
 	public void SetUIText(GameObject textObj, string text, Color color, bool active = false)
 	{
@@ -148,15 +147,16 @@ public class GUIControl : MonoBehaviour {
 		if (usedUI == UsedUI.newUI)
 		{
 			textObj.GetComponent<Text>().text = text;
+			textObj.GetComponent<Text>().color = color;
 		}
 		if (usedUI == UsedUI.textmesh)
 		{
 			// "GO!" is mapped to the asset "GO" because the sprite name has no exclamation mark.
-			if (text != "GO!")
+			if (textObj == countdown && text != "GO!")
 			{
 				CountDown_obj.GetComponent<SpriteRenderer>().sprite = Resources.Load(text, typeof(Sprite)) as Sprite;
 			}
-			else
+			else if (textObj == countdown)
 			{
 				CountDown_obj.GetComponent<SpriteRenderer>().sprite = Resources.Load("GO", typeof(Sprite)) as Sprite;
 			}
@@ -165,6 +165,7 @@ public class GUIControl : MonoBehaviour {
 			if (textObj.GetComponent<TextMesh>() != null)
 			{
 				textObj.GetComponent<TextMesh>().text = text;
+				textObj.GetComponent<TextMesh>().color = color;
 			}
 		}
 	}

@@ -228,7 +228,7 @@ public class LapControl : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Near the end of the array the time limit of checkpoint 0 is used.
+	/// After the last checkpoint of a lap the time limit of checkpoint 0 is used.
 	/// </summary>
 	public void CheckpointPassed(int lastCP)
 	{
@@ -238,9 +238,9 @@ public class LapControl : MonoBehaviour {
 		// reset checkpoint time
 		checkpointTime = Time.time;
 		
-		// Once checkpointsPassed reaches Length - 1 the limit for the checkpoint after the last
-		// one comes from the first checkpoint, which wraps into the next lap.
-		if(checkpointsPassed < checkpoints.Length - 1)
+		// Once checkpointsPassed reaches Length the limit comes from the first checkpoint, which
+		// wraps into the next lap.
+		if(checkpointsPassed < checkpoints.Length)
 		{
 			gameControl.SetTimeToNextCheckpoint(checkpoints[checkpointsPassed].timeToNextCheckpoint);
 		}
@@ -315,7 +315,7 @@ public class LapControl : MonoBehaviour {
     public IEnumerator RotateCar()
     {
         int checkPoints = GetAllCheckpointsPassed();
-        if (AllCheckpointsPassed())
+        if (gameEnd == GameEnd.win)
             yield return new WaitForSeconds(1);
         else
             yield return new WaitForSeconds(0);

@@ -18,7 +18,7 @@ public class Map : MonoBehaviour {
 		
 		if(Vector3.Distance(transform.position, moveToPoint) < 0.1f){
 			transform.position = moveToPoint;
-			canMove = true;
+			canMove = false;
 		}
 	}
 	

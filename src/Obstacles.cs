@@ -39,7 +39,7 @@ public class Obstacles : MonoBehaviour
 				{
 					colvec = new Vector3 (transform.position.x - collision.transform.position.x + 8, 8, transform.position.z - collision.transform.position.z + 8);
 				}
-				else  if(speed > 70 && speed <= 150)
+				else  if(speed >= 70 && speed <= 150)
 				{
 					colvec = new Vector3 (transform.position.x - collision.transform.position.x + 7, 7, transform.position.z - collision.transform.position.z + 7);
 				}

@@ -64,6 +64,7 @@ public class SoundManager : MonoBehaviour {
 
             newSource.clip = soundsToPlay[0];
             newSource.Play();
+            StartCoroutine(DestroySound(newSource));
             yield return new WaitForEndOfFrame();
 
             soundsToPlay.RemoveAt(0);

@@ -28,9 +28,9 @@ public class SoundtrackControl : MonoBehaviour {
 		// tell coroutine to play for the length of time of the track
 		StartCoroutine(PlayNewTrack(track.length));
 		// assign track to audio source
-		audio.clip = track;
+		source.clip = track;
 		// play it
-		audio.Play();
+		source.Play();
 	}
 
 	/// <summary>

@@ -12,7 +12,7 @@ public class WayPoint : MonoBehaviour
     public bool isStart;
 
     public Vector3 distanceToGround = new Vector3(0, 15, 0);
-    float distanceToThisWaypoint;
+    public float distanceToThisWaypoint;
 
     void Start()
     {
@@ -30,8 +30,7 @@ public class WayPoint : MonoBehaviour
 
     public Vector3 CalculateTargetPosition(Vector3 position)
     {
-        // distanceToThisWaypoint is never assigned here and stays 0, so this always returns this
-        // waypoint.
+        // Within distanceToThisWaypoint of this waypoint the follower heads for the next one.
         if (Vector3.Distance(transform.position, position) < distanceToThisWaypoint)
             return next.transform.position;
         return transform.position;

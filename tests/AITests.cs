@@ -65,5 +65,15 @@ public class AITests
 		game.AddWaypointToList(next);
 		play.Wait(1.5f);
 		Assert.True(Vector3.Distance(ai.waypoints[next + 1].position + Vector3.up, ai.transform.position) < 0.1f, "set back to " + ai.transform.position);
+
+		// A car that StopCar has stopped stays put: the checks still pending do not set it back.
+		play = new Play("Track1");
+		ai = Play.Find<AICar>("AICar1");
+		play.Wait(12);
+		ai.StopCar();
+		ai.rigidbody.constraints = RigidbodyConstraints.FreezeAll;
+		stuck = ai.transform.position;
+		play.Wait(1.7f);
+		Assert.Equal(stuck, ai.transform.position);
 	}
 }

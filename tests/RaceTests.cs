@@ -224,6 +224,10 @@ public class RaceTests
 		var play = new Play("Track1", () => PlayerPrefs.SetInt("total_score", 100));
 		Transform spinner = RaceKit.Car().Find("Car");
 		LapControl lap = RaceKit.One<LapControl>();
+		play.Until(() => RaceKit.Car().position.x > 394, 30, "car near checkpoint 4");
+		int before = RaceKit.SecondsLeft(play.Do("show"));
+		play.Until(() => lap.checkpointsPassed == 4, 2, "checkpoint 4");
+		Assert.InRange(RaceKit.SecondsLeft(play.Do("show")) - before, 9, 11);   // checkpoint 5's own 10 s
 		play.Until(() => lap.lapsFinished == 1, 30, "last checkpoint");
 		play.Until(() => spinner.localEulerAngles.y > 100, 3, "car spins");
 		play.Until(() => GameObject.Find("WinAnimation") != null, 2, "win animation");
@@ -244,6 +248,7 @@ public class RaceTests
 		Assert.True(counts.Distinct().Count() > 5, "counted up: " + string.Join(",", counts));
 		Assert.Equal(counts.OrderBy(c => c), counts);
 		Assert.Equal(845, PlayerPrefs.GetInt("total_score"));
+		Assert.NotNull(RaceKit.Shown(show, "btn_forward"));                  // track 2 is unlocked
 
 		Assert.Contains("Loaded scene Menu", play.Do("tap btn_home"));
 		Assert.Equal("845", RaceKit.Shown(play.Do("wait 0.5", "show"), "Score"));
@@ -259,6 +264,7 @@ public class RaceTests
 		play.LoseByDamageAfterGo();
 		Assert.Contains("no object btn_retry", play.Do("tap btn_retry"));   // not before the score is counted
 		play.Until(() => GameObject.Find("btn_retry") != null, 5, "retry button");
+		Assert.Null(GameObject.Find("btn_forward"));                        // track 2 is still locked
 		Assert.Contains("Loaded scene Track1", play.Do("tap btn_retry"));
 		string show = play.Do("wait 2.2", "show");
 		Assert.Equal("sprite 3", RaceKit.Shown(show, "Countdown"));
@@ -309,6 +315,7 @@ public class RaceTests
 		play.Wait(3);
 		Assert.Null(GameObject.Find("Help"));
 
+		Assert.True(GameObject.Find("Tacho").transform.position.x > 0, "speed at the left");   // the HUD camera's top right
 		Transform car = RaceKit.Car();
 		foreach (float at in new[] { 8f, 16f })
 		{
