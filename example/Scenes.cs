@@ -233,8 +233,10 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A track: the road runs along +x at z 0 through checkpoints 1..5, pickups and obstacles; the AI
-	/// lane runs beside it at z 10 along its waypoints. The HUD lies in front of the second camera.
+	/// A track: the road runs along +x at z 0 through checkpoints 1..5 (8 s each, the last 10 s),
+	/// pickups and obstacles; the AI lane runs beside it at z 10 along its waypoints. The HUD lies
+	/// in front of the second camera; the end screen's forward button shows once the next track is
+	/// unlocked.
 	/// Track6 has a 1-second tank (the empty-tank ending), Track7 sixteen obstacles from the start
 	/// (the damage-16 ending).
 	/// </summary>
